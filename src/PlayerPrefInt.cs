@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Stores an int under the given key, and saves to disk on every write.
+/// </summary>
+public class PlayerPrefInt
+{
+    private string playerPrefName;
+    private int playerPrefValue;
+
+    public PlayerPrefInt(string name, int value)
+    {
+        playerPrefName = name;
+        playerPrefValue = Get();
+        // A stored 0 reads the same as a missing key, so the default replaces it.
+        if (playerPrefValue == 0)
+        {
+            playerPrefValue = value;
+        }
+        Set(playerPrefValue);
+    }
+
+    public void Set(int value)
+    {
+        PlayerPrefs.SetInt(playerPrefName, value);
+        PlayerPrefs.Save();
+    }
+
+    public int Get()
+    {
+        return PlayerPrefs.GetInt(playerPrefName);
+    }
+}
