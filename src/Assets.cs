@@ -1,6 +1,4 @@
-using ixdetix.Common;
 using UnityEngine;
-using ixdetix.Loading;
 
 /// <summary>
 /// Values are powers of 16, so each is its own bit and they combine with |, e.g. UP | DIAGONAL =

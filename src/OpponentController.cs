@@ -277,9 +277,9 @@ public class OpponentController : MonoBehaviour
     {
         movementSettings.moveDeltaTime = Time.smoothDeltaTime;
         while (!spawnPointData.IsInPosition(
-            position: targetPosition, 
-            opponentPosition: trans.localPosition, 
-            speed: modifier * opponent.speed)
+            targetPosition: targetPosition, 
+            transPosition: trans.localPosition, 
+            threshold: modifier * opponent.speed)
         )
         {
             yield return new WaitForSeconds(Time.smoothDeltaTime);
