@@ -187,7 +187,7 @@ public class PythonScript : MonoBehaviour
     private void ShowOutput(MemoryStream stream) 
     {
         // The stream holds everything the script printed and is logged as one entry.
-        string logString = Encoding.UTF8.GetString(stream.GetBuffer());
+        string logString = Encoding.UTF8.GetString(stream.ToArray());
         if (logString != string.Empty) 
             UnityEngine.Debug.Log(logString);
     }
