@@ -205,8 +205,8 @@ public class SpaceShipController : MonoBehaviour {
 			// Caps each weapon at ten volleys per second.
 			yield return new WaitForSeconds(0.1f);
 			
-			if (PressedKeysGetter.IsSpacePressed()) Shoot(primaryBullet, primaryBulletSpawns);
-			if (PressedKeysGetter.IsShiftPressed()) ShootSecondary(secondaryBullet, secondaryBulletSpawns);
+			if (PressedKeysGetter.IsSpacePressed(true)) Shoot(primaryBullet, primaryBulletSpawns);
+			if (PressedKeysGetter.IsShiftPressed(true)) ShootSecondary(secondaryBullet, secondaryBulletSpawns);
 		}
 	}
 
