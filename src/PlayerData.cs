@@ -118,9 +118,9 @@ public class PlayerData
             boughtShips = new List<SpaceShipType> { SpaceShipType.SMALL_FIGHTER },
             activePerks = new ActivePerks(),
             primaryWeaponItem = Singleton<ItemDatabase>.Instance.GetItemByName(
-               Singleton<DevTestController>.Instance.defaultPrimaryWeaponItemName),
+               Singleton<DevTestController>.Instance.defaultPrimaryWeaponItemName)?.GetCopy(),
             secondaryWeaponItem = Singleton<ItemDatabase>.Instance.GetItemByName(
-               Singleton<DevTestController>.Instance.defaultSecondaryWeaponItemName),
+               Singleton<DevTestController>.Instance.defaultSecondaryWeaponItemName)?.GetCopy(),
             perkItems = new List<Item>(),
         };
     }
