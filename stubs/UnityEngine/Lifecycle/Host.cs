@@ -126,16 +126,6 @@ namespace UnityEngine
             Pointer<IPointerUpHandler>(target, (h, e) => h.OnPointerUp(e));
         }
 
-        public static void PointerEnter(GameObject target)
-        {
-            Pointer<IPointerEnterHandler>(target, (h, e) => h.OnPointerEnter(e));
-        }
-
-        public static void PointerExit(GameObject target)
-        {
-            Pointer<IPointerExitHandler>(target, (h, e) => h.OnPointerExit(e));
-        }
-
         /// <summary>
         /// Drags from source and drops on target's position: begin, drag and end go to the handlers up from source.
         /// </summary>
@@ -183,14 +173,6 @@ namespace UnityEngine
         public static void TypeGui(string text)
         {
             GUI.queuedText = text;
-        }
-
-        /// <summary>
-        /// The objects with that name that are active in the hierarchy, in hierarchy order.
-        /// </summary>
-        public static List<GameObject> FindActive(string name)
-        {
-            return Hierarchy().Where(g => g.name == name && g.activeInHierarchy).ToList();
         }
 
         /// <summary>
