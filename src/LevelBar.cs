@@ -50,7 +50,7 @@ public class LevelBar : MonoBehaviour
     {
         levelNoText.text = playerData.currentLevel.ToString();
         // fillAmount is clamped to 0..1, so any ratio of 1 or more reads back as exactly 1.
-        // Example: level 3, conditions 2:100, 3:300, 4:450, 250 XP gives (250−100)/(450−300) = 1.
+        // Example: level 3, conditions 2:100, 3:300, 250 XP gives (250−100)/(300−100) = 0.75.
         progressBar.fillAmount = GetCurrentXP(playerData) / GetCondition(playerData);
         if (progressBar.fillAmount == 1.0f)
         {
@@ -66,7 +66,7 @@ public class LevelBar : MonoBehaviour
 
     private float GetCondition(PlayerData playerData)
     {
-        return playerData.currentLevel != 1 ? levelData.GetCondition(playerData.currentLevel + 1) - levelData.GetCondition(playerData.currentLevel) : levelData.GetCondition(playerData.currentLevel);
+        return playerData.currentLevel != 1 ? levelData.GetCondition(playerData.currentLevel) - levelData.GetCondition(playerData.currentLevel - 1) : levelData.GetCondition(playerData.currentLevel);
     }
 
     private void SetNewLevel(PlayerData playerData)
