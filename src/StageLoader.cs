@@ -150,8 +150,8 @@ public static class StageLoader {
 
     private static void ComeBackToLobby(Stage stage) {
         StageDataChangesDiscarder.DiscardChangesForActiveStage();
-        Singleton<DevTestController>.Instance.SaveActive();
         stage.CompleteIfCompletedEarlier();
+        Singleton<DevTestController>.Instance.SaveActive();
         stage.DestroyObjectsContainer();
         EffectCleaner.CleanAllEffects();
         Singleton<StageView>.Instance.Hide();
