@@ -9,12 +9,7 @@ using UnityEngine;
 /// </summary>
 public class BitMaskAttribute : PropertyAttribute
 {
-    public Type enumType;
-
-    public BitMaskAttribute(Type enumType)
-    {
-        this.enumType = enumType;
-    }
+    public BitMaskAttribute(Type enumType) { }
 }
 
 /// <summary>
@@ -22,14 +17,7 @@ public class BitMaskAttribute : PropertyAttribute
 /// </summary>
 public class LabelFieldAttribute : PropertyAttribute
 {
-    public Type type;
-    public string label;
-
-    public LabelFieldAttribute(Type type, string label)
-    {
-        this.type = type;
-        this.label = label;
-    }
+    public LabelFieldAttribute(Type type, string label) { }
 }
 
 public class OpponentMovementSettingsAttribute : PropertyAttribute { }

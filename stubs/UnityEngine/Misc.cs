@@ -287,22 +287,12 @@ namespace UnityEngine
 
     public class HeaderAttribute : PropertyAttribute
     {
-        public readonly string header;
-
-        public HeaderAttribute(string header)
-        {
-            this.header = header;
-        }
+        public HeaderAttribute(string header) { }
     }
 
     public class TooltipAttribute : PropertyAttribute
     {
-        public readonly string tooltip;
-
-        public TooltipAttribute(string tooltip)
-        {
-            this.tooltip = tooltip;
-        }
+        public TooltipAttribute(string tooltip) { }
     }
 
     /// <summary>
