@@ -58,6 +58,8 @@ public class LobbyController : Singleton<LobbyController>
         // Hide runs first so the fitted weapons and perks are written to the player data before
         // the main menu appears.
         Hide();
+        // The stages are shared by every slot, so the next slot starts from its own saved progress.
+        StageDataChangesDiscarder.DiscardAllChanges();
         Singleton<MainMenu>.Instance.Show();
     }
 

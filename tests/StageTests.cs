@@ -154,6 +154,10 @@ public class StageTests : Play
         Assert.Contains("Text Credits Value: 400 CR", Screen);
         Assert.Contains("\"currentCredits\":400", SaveFile);
         Assert.Contains("{\"id\":1,\"isCompleted\":true}", SaveFile);
+        Do("click OK", "click MAIN MENU", "click YES", "click NEW GAME", "click SLOT 2", "wait 1");
+        Assert.Contains("Text Next Stage: NEXT STAGE: First Contact", Screen);
+        Do("click START", "wait 0.3");
+        Assert.Contains("Text Loading Info: PRESS SPACE TO START", Screen);
 
         NewGame();
         Do("click START", "wait 1", "key Space", "wait 0.5", "hold UpArrow", "wait 1.95", "release UpArrow");
