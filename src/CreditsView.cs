@@ -33,6 +33,9 @@ public class CreditsView : MonoBehaviour
 
 	public void Hide()
 	{
+		// The coroutines stop here, so the panels showing now are hidden for the next viewing.
+		teamCredits.ForEach(teamCredit => teamCredit.gameObject.SetActive(false));
+		assetCredits.SelectMany(assetCredit => assetCredit.creditObjects).ToList().ForEach(creditObject => creditObject.gameObject.SetActive(false));
 		gameObject.SetActive(false);
 	}
 
@@ -49,6 +52,8 @@ public class CreditsView : MonoBehaviour
 	{
 		teamCreditsTitle.text.transform.parent.gameObject.SetActive(true);
 		teamCreditsTitle.text.Animate();
+		// Cleared first, so each viewing opens the site once per click.
+		teamCreditsTitle.button.onClick.RemoveAllListeners();
 		Utilities.AddListener(teamCreditsTitle.button, () => Application.OpenURL(teamCreditsTitle.site));
 	}
 
@@ -105,6 +110,9 @@ public class CreditsView : MonoBehaviour
 		foreach(var text in animatedTexts)
 			text.Animate();
 		foreach(var button in buttons)
+		{
+			button.onClick.RemoveAllListeners();
 			Utilities.AddListener(button, () => Application.OpenURL(site));
+		}
 	}
 }

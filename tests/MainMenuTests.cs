@@ -111,7 +111,10 @@ public class MainMenuTests : Play
         Do("wait 4", "click SITE");
         Assert.Contains("Text Asset: SPACE MUSIC PACK", Screen);
         Assert.DoesNotContain("SPACE SHIPS PACK", Screen);
+        Do("click CLOSE", "click CREDITS", "wait 4", "click CLOSE", "click CREDITS", "wait 1", "click TEAM SITE");
+        Assert.Contains("Text Role: PROGRAMMING", Screen);
+        Assert.DoesNotContain("GRAPHICS AND MUSIC", Screen);
         Assert.Equal(new[] { "OpenURL: https://example.com/team", "OpenURL: https://example.com/assets/graphics",
-            "OpenURL: https://example.com/assets/music" }, Host.log.Where(line => line.StartsWith("OpenURL")));
+            "OpenURL: https://example.com/assets/music", "OpenURL: https://example.com/team" }, Host.log.Where(line => line.StartsWith("OpenURL")));
     }
 }
