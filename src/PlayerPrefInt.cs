@@ -12,8 +12,8 @@ public class PlayerPrefInt
     {
         playerPrefName = name;
         playerPrefValue = Get();
-        // A stored 0 reads the same as a missing key, so the default replaces it.
-        if (playerPrefValue == 0)
+        // Only a missing key takes the default; a stored 0 is kept.
+        if (!PlayerPrefs.HasKey(playerPrefName))
         {
             playerPrefValue = value;
         }

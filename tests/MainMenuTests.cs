@@ -93,6 +93,9 @@ public class MainMenuTests : Play
         Assert.Equal(0.3f, MainMenu.Instance.GetComponent<AudioSource>().volume);
         Do("click NEW GAME", "click SLOT 1", "wait 1");
         Assert.Equal(0.3f, LobbyController.Instance.GetComponent<AudioSource>().volume);
+        Do("click MAIN MENU", "click YES", "click OPTIONS", "slide MUSIC VOLUME 0", "click CLOSE");
+        Restart();
+        Assert.Equal(0, PlayerPrefs.GetInt("OPT_MUSIC_VOLUME"));
     }
 
     [Fact]

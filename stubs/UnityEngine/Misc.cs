@@ -155,6 +155,11 @@ namespace UnityEngine
             }
         }
 
+        public static bool HasKey(string key)
+        {
+            return Values.ContainsKey(key);
+        }
+
         public static int GetInt(string key)
         {
             return Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.Number ? v.GetInt32() : 0;
