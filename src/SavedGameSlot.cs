@@ -109,6 +109,7 @@ public class SavedGameSlot : MonoBehaviour
 		Singleton<DevTestController>.Instance.LoadActiveShip();
 		Singleton<DevTestController>.Instance.ActivateAchievementChecking();
 		ShowLobby();
+		Singleton<DevTestController>.Instance.playerData.lastGameDate = DateTime.Now;
 		// Saves every slot's data, including this slot's current playerData.
 		Singleton<DevTestController>.Instance.Save(Singleton<MainMenu>.Instance.GetSavedPlayerDataObjects());
 	}

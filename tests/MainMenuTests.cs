@@ -60,11 +60,12 @@ public class MainMenuTests : Play
         Player.currentLevel = 2;
         Player.currentXP = 150;
         Player.stages[0].isCompleted = true;
+        Player.lastGameDate = new System.DateTime(2020, 1, 31);
         Do("click SHIPS", "click SELECT");
         Restart();
         Do("click LOAD GAME");
         string screen = Screen;
-        Assert.Contains("Text Last Game Date: LAST GAME DATE:\n" + System.DateTime.Now.ToString("dd-MM-yyyy"), screen);
+        Assert.Contains("Text Last Game Date: LAST GAME DATE:\n31-01-2020", screen);
         Assert.Contains("Text Current Level: CURRENT LEVEL:\n2", screen);
         Assert.Contains("Text Stages Completed: STAGES COMPLETED:\n1/2", screen);
         Assert.Equal(2, screen.Split('\n').Count(line => line == "Button SLOT (disabled)"));
@@ -72,6 +73,7 @@ public class MainMenuTests : Play
         Assert.Contains("Text Next Stage: NEXT STAGE: Alien Nest", Screen);
         Assert.Contains("Text Level: 2", Screen);
         Assert.Equal(150, Player.currentXP);
+        Assert.Contains("\"lastGameDate\":\"" + System.DateTime.Now.ToString("yyyy-MM-dd"), SaveFile);
     }
 
     [Fact]
