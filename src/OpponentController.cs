@@ -79,11 +79,12 @@ public class OpponentController : MonoBehaviour
 
     #region Physics
     /// <summary>
-    /// Enemy bullets are ignored. Touching the ship's body counts as 1 hit.
+    /// Enemy bullets are ignored. Touching the ship's body counts as 1 hit. An opponent already at
+    /// 0 hits left takes no further hit, so a second bolt in the same frame does not kill it again.
     /// </summary>
     public virtual void OnTriggerEnter2D(Collider2D col)
     {
-        if (!WasTouchedByShip(col)) return;
+        if (!WasTouchedByShip(col) || opponent.hitsToKillRemaining <= 0) return;
         opponent.hitsToKillRemaining -= GetHitValue(col);
         Singleton<DevTestController>.Instance.playerData.bulletsHit++;
         // With 3 hits left, a bullet worth 2 leaves 1, and the next one leaves -1 and kills.

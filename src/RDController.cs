@@ -10,6 +10,8 @@ public class RDController : OpponentController
 
     public override void OnTriggerEnter2D(Collider2D col)
     {
+        // Already dead: the death-wish bullets were fired once.
+        if (opponent.hitsToKillRemaining <= 0) return;
         // The base handler runs first and applies the hit, including its own kill handling.
         base.OnTriggerEnter2D(col);
         if (opponent.hitsToKillRemaining <= 0) DestroyOpponent();

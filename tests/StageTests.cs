@@ -133,6 +133,11 @@ public class StageTests : Play
         Do(Kill, "wait 0.2");
         Assert.Contains("Frozen opponents released", Host.log);
         Assert.Contains("Stage RDController", Screen);
+        OpponentController rd = StageView.Instance.GetActiveOpponents().First(opponent => opponent is RDController);
+        int killed = Player.opponentsKilled, shots = Scene.stage.GetComponentsInChildren<BouncyBulletController>(false).Length;
+        for (int hit = 0; hit < 5; hit++) rd.OnTriggerEnter2D(StageView.Instance.GetActiveSpaceShip().GetComponent<BoxCollider2D>());
+        Assert.Equal(killed + 1, Player.opponentsKilled);
+        Assert.Equal(shots + 3, Scene.stage.GetComponentsInChildren<BouncyBulletController>(false).Length);
         Do(Kill, "wait 3.2");
         Assert.Contains(Host.log, line => line.StartsWith("ERROR:") && line.Contains("Broken wave"));
         Assert.Contains("Stage SpaceLobsterController", Screen);
