@@ -54,7 +54,7 @@ public class PythonScript : MonoBehaviour
 
         try
         {
-            compiledCode.Execute(engine.CreateScope());
+            compiledCode?.Execute(engine.CreateScope());
         }
         catch (Exception exc)
         {
@@ -175,7 +175,11 @@ public class PythonScript : MonoBehaviour
 
         ErrorCatcher errorCatcher = new ErrorCatcher();
         engine.Runtime.IO.SetOutput(stream, new StreamWriter(stream));        
-        return source.Compile(errorCatcher);
+        CompiledCode compiledCode = source.Compile(errorCatcher);
+        // A syntax error leaves no code to run; the message the catcher recorded is logged instead.
+        if (errorCatcher.HasMessage())
+            Debug.LogError(errorCatcher.message);
+        return compiledCode;
     }
 
     /// <summary>

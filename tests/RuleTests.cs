@@ -171,7 +171,7 @@ public class RuleTests : Play
 
         Host.log.Clear();
         Script("def broken(:\n    pass").Execute();
-        Assert.Contains(Host.log, line => line.StartsWith("ERROR: "));
+        Assert.Equal(new[] { "ERROR: invalid syntax" }, Host.log);
     }
 
     [Fact]
