@@ -149,7 +149,7 @@ public static partial class Scene
         var text = item.gameObject.AddComponent<Text>();
         var subPanel = Child(item, "Sub Menu", 200, 0, 200, 150);
         var subItems = Off(Child(subPanel, "Sub Items", 0, 0, 200, 150));
-        subItems.gameObject.AddComponent<GridLayoutGroup>();
+        MenuColumn(subItems);
         var itemController = item.gameObject.AddComponent<ContextMenuItemController>()
             .Set("text", text)
             .Set("button", button)
@@ -158,7 +158,7 @@ public static partial class Scene
 
         var menu = Child(root, "Context Menu", 0, 0, 200, 150);
         var items = Child(Child(menu, "Menu Viewport", 0, 0, 200, 150), "Menu Items", 0, 0, 200, 150);
-        items.gameObject.AddComponent<GridLayoutGroup>();
+        MenuColumn(items);
         return menu.gameObject.AddComponent<ixdetix.UI.ContextMenu>()
             .Set("itemsContainer", items)
             .Set("scrollbarV", AddScrollbar(menu))
@@ -274,6 +274,16 @@ public static partial class Scene
         var button = Child(parent, label, x, y, 200, 50).gameObject;
         button.AddComponent<Image>();
         return button.AddComponent<Button>();
+    }
+
+    /// <summary>
+    /// A context menu's items, one under another at the menu's item size.
+    /// </summary>
+    static void MenuColumn(RectTransform items)
+    {
+        var column = items.gameObject.AddComponent<GridLayoutGroup>();
+        column.cellSize = new Vector2(200, 30);
+        column.constraintCount = 1;
     }
 
     static Scrollbar AddScrollbar(Transform parent)

@@ -161,23 +161,33 @@ public static partial class Scene
         var shipsView = Child(ships, "Viewport", 0, 0, 900, 500);
         var shipsScrollbar = AddScrollbar(ships);
         shipsView.gameObject.AddComponent<ScrollRectMouseBlocker>().horizontalScrollbar = shipsScrollbar;
+        // The cards stand in a row, three to the view's width.
+        var shipCards = Child(shipsView, "Items", 0, 0, 900, 500);
+        var shipsRow = shipCards.gameObject.AddComponent<GridLayoutGroup>();
+        shipsRow.cellSize = new Vector2(300, 450);
+        shipsRow.constraintCount = 3;
         ships.gameObject.AddComponent<SelectSpaceShipPanel>()
-            .Set("container", Child(shipsView, "Items", 0, 0, 900, 500))
+            .Set("container", shipCards)
             .Set("cancelButton", AddButton(ships, "CANCEL", 0, -350))
             .Set("scrollbarH", shipsScrollbar)
             .Set("element", ShipElement(prefabs));
     }
 
+    /// <summary>
+    /// A ship card. The lock, drawn last, covers the whole card, SELECT included, and holds BUY: a ship not
+    /// owned can only be bought, an owned one only selected.
+    /// </summary>
     static SelectSpaceShipPanelElement ShipElement(Transform prefabs)
     {
         var element = Child(prefabs, "SHIP", 0, 0, 300, 450);
-        var lockIcon = AddImage(element, "Ship Lock", 0, 0, 200, 200);
-        AddText(lockIcon.transform, "Ship Lock Label", "NOT OWNED", 0, 0, 200);
-        return element.gameObject.AddComponent<SelectSpaceShipPanelElement>()
+        var card = element.gameObject.AddComponent<SelectSpaceShipPanelElement>()
             .Set("shipNameText", AddText(element, "Ship Name", "", 0, 180, 280))
             .Set("shipPhoto", AddImage(element, "Ship Photo", 0, 0, 200, 200))
+            .Set("selectSpaceShipButton", AddButton(element, "SELECT", 0, -140));
+        var lockIcon = AddImage(element, "Ship Lock", 0, 0, 300, 450);
+        AddText(lockIcon.transform, "Ship Lock Label", "NOT OWNED", 0, 0, 200);
+        return card
             .Set("lockIcon", lockIcon)
-            .Set("selectSpaceShipButton", AddButton(element, "SELECT", 0, -140))
-            .Set("buyShipButton", AddButton(element, "BUY", 0, -200));
+            .Set("buyShipButton", AddButton(lockIcon.transform, "BUY", 0, -200));
     }
 }

@@ -128,17 +128,19 @@ public class LobbyTests : Play
     public void ShipsPanelListsEveryShipSellsAnotherWithinFundsAndSelectsAnOwnedOne()
     {
         NewGame();
-        Do("click SHIPS");
+        Do("click SHIPS", "click SELECT 2");
         Assert.Contains("Text Ship Name: Red Fighter", Screen);
         Assert.Contains("Text Ship Lock Label: NOT OWNED", Screen);
-        Do("click BUY 2");
+        Assert.Equal(SpaceShipType.SMALL_FIGHTER, Player.activeShipType);
+        Do("click BUY");
         Assert.Contains("This ship costs 1500 CR. Are you sure you want to buy it?", Screen);
         Do("click YES");
         Assert.Contains("You have insufficient funds to buy this ship.", Screen);
         Player.currentCredits = 2000;
-        Do("click OK", "click BUY 2", "click YES");
+        Do("click OK", "click BUY", "click YES");
         Assert.Equal(500, Player.currentCredits);
         Assert.DoesNotContain("NOT OWNED", Screen);
+        Assert.DoesNotContain("Button BUY", Screen);
         Do("click SELECT 2");
         Assert.Contains("Text Ship Name: Red Fighter", Screen);
         Assert.DoesNotContain("Button CANCEL", Screen);

@@ -226,7 +226,7 @@ public class StageTests : Play
         Assert.Contains("Text Info Message: This field is locked in demo version.", Screen);
         Do("click OK", "click SHOP", "click SHOP ITEM 3");
         Assert.Contains("Text Info Message: This item cannot be bought in demo version.", Screen);
-        Do("click OK", "click CLOSE", "click SHIPS", "click BUY 2");
+        Do("click OK", "click CLOSE", "click SHIPS", "click BUY");
         Assert.Contains("Text Info Message: This ship cannot be bought in demo version.", Screen);
         Do("click OK", "click CANCEL");
         ClearLastStage();

@@ -1,4 +1,5 @@
 // Stand-in for Unity: the UI components of UnityEngine.UI (state only, nothing is drawn).
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -7,6 +8,7 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color = new Color(1, 1, 1, 1);
+        public bool raycastTarget = true;
 
         public RectTransform rectTransform
         {
@@ -157,11 +159,23 @@ namespace UnityEngine.UI
     }
 
     /// <summary>
-    /// Data only: children are not laid out.
+    /// Lays its active children out in rows of constraintCount cells from the upper left corner, sized to the cell.
     /// </summary>
     public class GridLayoutGroup : LayoutGroup
     {
         public Vector2 cellSize = new Vector2(100, 100);
         public int constraintCount = 2;
+
+        internal void SetLayout()
+        {
+            Rect area = ((RectTransform)transform).rect;
+            int i = 0;
+            foreach (RectTransform child in transform.children.Where(child => child.gameObject.activeSelf).OfType<RectTransform>())
+            {
+                child.sizeDelta = cellSize;
+                child.localPosition = new Vector2(area.xMin + cellSize.x * (i % constraintCount + 0.5f), area.yMax - cellSize.y * (i / constraintCount + 0.5f));
+                i++;
+            }
+        }
     }
 }

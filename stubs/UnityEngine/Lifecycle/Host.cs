@@ -28,12 +28,13 @@ namespace UnityEngine
         private static readonly List<Action> pendingEvents = new List<Action>();
 
         /// <summary>
-        /// One frame of 1/60 s game time: input and pointer events, Start, triggers, Update, coroutines,
-        /// OnGUI, pending destroys, then time moves on.
+        /// One frame of 1/60 s game time: the last frame's layout, input and pointer events, Start, triggers, Update,
+        /// coroutines, OnGUI, pending destroys, then time moves on.
         /// </summary>
         public static void Frame()
         {
             frameCount++;
+            foreach (GridLayoutGroup grid in Lifecycle.behaviours.OfType<GridLayoutGroup>().Where(g => g.isActiveAndEnabled)) grid.SetLayout();
             Input.BeginFrame();
             List<Action> events = pendingEvents.ToList();
             pendingEvents.Clear();
@@ -131,7 +132,7 @@ namespace UnityEngine
         /// </summary>
         public static void Drag(GameObject source, GameObject target)
         {
-            Pointer<IBeginDragHandler>(source, (h, e) => h.OnBeginDrag(e));
+            Pointer<IBeginDragHandler>(source, (h, e) => h.OnBeginDrag(e), false);
             pendingEvents.Add(() =>
             {
                 Input.mousePosition = target.transform.position;
@@ -140,13 +141,40 @@ namespace UnityEngine
             });
         }
 
-        private static void Pointer<T>(GameObject target, Action<T, PointerEventData> call)
+        /// <summary>
+        /// Next frame, at the object's position: to what the pointer hits there, or straight to the object.
+        /// </summary>
+        private static void Pointer<T>(GameObject target, Action<T, PointerEventData> call, bool raycast = true)
         {
             pendingEvents.Add(() =>
             {
                 Input.mousePosition = target.transform.position;
-                Dispatch<T>(target, h => call(h, new PointerEventData()));
+                Dispatch<T>(raycast ? Raycast(target) : target, h => call(h, new PointerEventData()));
             });
+        }
+
+        /// <summary>
+        /// What the pointer at the object's position hits, as Unity's event system finds it: the topmost (last drawn)
+        /// active raycast target whose rect holds the position. The object's own children count as the object.
+        /// </summary>
+        private static GameObject Raycast(GameObject target)
+        {
+            Vector3 point = target.transform.position;
+            GameObject hit = Hierarchy().LastOrDefault(g => g.activeInHierarchy && g.transform is RectTransform rect
+                && g.components.Any(c => c is Graphic graphic && graphic.enabled && graphic.raycastTarget) && Holds(rect, point));
+            for (Transform t = hit?.transform; t is object; t = t.parent)
+            {
+                if (t == target.transform) return target;
+            }
+            return hit;
+        }
+
+        private static bool Holds(RectTransform rect, Vector3 point)
+        {
+            var corners = new Vector3[4];
+            rect.GetWorldCorners(corners);
+            float xMin = corners.Min(c => c.x), xMax = corners.Max(c => c.x), yMin = corners.Min(c => c.y), yMax = corners.Max(c => c.y);
+            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
         }
 
         /// <summary>
@@ -155,7 +183,7 @@ namespace UnityEngine
         /// </summary>
         private static void Dispatch<T>(GameObject target, Action<T> call)
         {
-            for (Transform t = target.transform; t is object; t = t.parent)
+            for (Transform t = target?.transform; t is object; t = t.parent)
             {
                 List<T> handlers = t.gameObject.components.Where(c => c is T && !c.destroyed && t.gameObject.activeInHierarchy
                     && (!(c is Behaviour b) || b.enabled)).Cast<T>().ToList();
