@@ -199,6 +199,7 @@ public class StageTests : Play
         Assert.Contains("Active Save Slot: -1", Screen);
         Do("click NEW GAME", "click SLOT 2", "wait 1", "type 3000", "gui ACTIVATE CREDITS SHOWER", "wait 0.2");
         Assert.Contains("Active Save Slot: 1", Screen);
+        Assert.Contains("Text Field: 3000", Screen);
         Assert.Contains("Text Credits Value: 3000 CR", Screen);
         Do("gui IMMORTAL", "gui DISABLE SEC WEAPON LOADING");
         Assert.Contains("[x] IMMORTAL", Screen);

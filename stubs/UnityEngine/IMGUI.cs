@@ -92,7 +92,9 @@ namespace UnityEngine
 
         public static string TextField(string text, params GUILayoutOption[] options)
         {
-            return GUI.Typed(text);
+            string value = GUI.Typed(text);
+            GUI.drawn.Add("  Text Field: " + value);
+            return value;
         }
 
         public static void BeginHorizontal(params GUILayoutOption[] options)
