@@ -8,7 +8,6 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color = new Color(1, 1, 1, 1);
-        public bool raycastTarget = true;
 
         public RectTransform rectTransform
         {

@@ -155,13 +155,14 @@ namespace UnityEngine
 
         /// <summary>
         /// What the pointer at the object's position hits, as Unity's event system finds it: the topmost (last drawn)
-        /// active raycast target whose rect holds the position. The object's own children count as the object.
+        /// active raycast target, here every enabled Graphic, whose rect holds the position. The object's own children
+        /// count as the object.
         /// </summary>
         private static GameObject Raycast(GameObject target)
         {
             Vector3 point = target.transform.position;
             GameObject hit = Hierarchy().LastOrDefault(g => g.activeInHierarchy && g.transform is RectTransform rect
-                && g.components.Any(c => c is Graphic graphic && graphic.enabled && graphic.raycastTarget) && Holds(rect, point));
+                && g.components.Any(c => c is Graphic graphic && graphic.enabled) && Holds(rect, point));
             for (Transform t = hit?.transform; t is object; t = t.parent)
             {
                 if (t == target.transform) return target;
