@@ -58,13 +58,14 @@ public class Asteroid : Effect
     }
 
     /// <summary>
-    /// Only the ship's bullets count, each with its hit value. Rockets call this directly with
+    /// Only the ship's bullets count, each with its hit value, and only while hits are left, so a
+    /// second bolt in the same frame does not explode it again. Rockets call this directly with
     /// their own collider.
     /// </summary>
     public void OnTriggerEnter2D(Collider2D col)
     {
         var bullet = col.GetComponent<BulletController>();
-        if (bullet == null || !bullet.shotByShip) return;
+        if (bullet == null || !bullet.shotByShip || hitsToDestroy <= 0) return;
         hitsToDestroy -= bullet.hitValue;
         if (hitsToDestroy <= 0) Explode();
     }
