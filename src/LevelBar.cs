@@ -86,6 +86,9 @@ public class LevelBar : MonoBehaviour
                 playerData.currentLevel++;
             }
         }
+        // The slots of the new level are unlocked and the level is saved at once.
+        Singleton<SpaceShipSlotsController>.Instance.TryToUnlockSlots();
+        DevTestController.Instance.SaveActive();
     }
 
     private bool LevelHigherThanCurrentExists(PlayerData playerData)

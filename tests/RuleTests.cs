@@ -200,6 +200,8 @@ public class RuleTests : Play
         Do("wait 0.2");
         Assert.Contains("Text Level: 4", Screen);
         Assert.Contains("Text Level Up: LEVEL UP!", Screen);
+        Assert.DoesNotContain("Lock Label", Screen);
+        Assert.Contains("\"currentLevel\":4", SaveFile);
         Player.currentXP = 1000;
         Do("wait 0.2");
         Assert.Equal(5, Player.currentLevel);
