@@ -32,6 +32,7 @@ public class SpaceShipController : MonoBehaviour {
 	private Effect defenceEffect;
 	private float movementModifier;
 	private Sprite preloadedPhoto;
+	private bool destroyed;
 	
 	/// <summary>
 	/// Coroutines restart on every enable. Activate must run before their first step, since they
@@ -73,7 +74,8 @@ public class SpaceShipController : MonoBehaviour {
 	public void OnTriggerEnter2D(Collider2D col) {
 		// Pickup runs before the immortality check, so items are collected even when immortal.
 		if (WasDroppedItemCollected(col)) CollectItem(col.GetComponent<DroppedItemController>());
-		if (Singleton<DevTestController>.Instance.immortalLikeTouristicMeat) return;
+		// Destroy is deferred, so a ship already destroyed in this step takes no further contact.
+		if (Singleton<DevTestController>.Instance.immortalLikeTouristicMeat || destroyed) return;
 		// Without a shield, enemy bullets, opponents and asteroids destroy the ship. With a
 		// shield, enemy bullets are ignored and opponents or asteroids only break the shield.
 		if (WasTouchedByEnemy(col) || WasTouchedByAsteroid(col)) BlowShipUp();
@@ -116,6 +118,7 @@ public class SpaceShipController : MonoBehaviour {
 	/// this object's coroutines stop with it.
 	/// </summary>
 	public void DestroyShip() {
+		destroyed = true;
 		Destroy(gameObject);
 		StageLoader.StopNextWaveSwitcherCoroutine();
 		

@@ -171,6 +171,14 @@ public class StageTests : Play
         Assert.Contains("Text Next Stage: NEXT STAGE: First Contact", Screen);
         Assert.Equal(1, Player.timesDead);
         Assert.Contains("\"timesDead\":1", SaveFile);
+        Do("click START", "wait 1", "key Space", "wait 0.5");
+        Assert.True(Within(5, () => StageView.Instance.GetActiveOpponentsCount() > 0));
+        SpaceShipController ship = StageView.Instance.GetActiveSpaceShip();
+        Collider2D opponent = StageView.Instance.GetActiveOpponents().First(opp => opp != null).GetComponent<BoxCollider2D>();
+        ship.OnTriggerEnter2D(opponent);
+        ship.OnTriggerEnter2D(opponent);
+        Do("wait 0.1");
+        Assert.Equal(2, Player.timesDead);
     }
 
     [Fact]
