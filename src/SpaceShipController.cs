@@ -240,7 +240,9 @@ public class SpaceShipController : MonoBehaviour {
 
 	private void ShootSecondary(BulletController bullet, List<BulletSpawn> bulletSpawns) {
 		// The secondary bullet must be a RocketController, or the cast below throws.
-		if (!Singleton<SecondaryWeaponAmountIndicator>.Instance.IsReadyToShoot()) return;
+		// An overheat that blocks the shot also keeps the ammo and the loading as they are.
+		if (!Singleton<SecondaryWeaponAmountIndicator>.Instance.IsReadyToShoot() ||
+		    Singleton<OverheatBar>.Instance.IsOverheated() && bullet.HasOverheatValue()) return;
 		Shoot(bullet, bulletSpawns);
 		// One unit per spawn point. Cooldown is loadingTime / perk, e.g. 2 / 1.25 = 1.6.
 		Singleton<SecondaryWeaponAmountIndicator>.Instance.DecrementAmount(bulletSpawns.Count);

@@ -76,6 +76,12 @@ public class StageTests : Play
         Assert.Equal(10 * Player.opponentsKilled, Player.currentXP);
         Assert.True(Player.bulletsShot > Player.bulletsHit && Player.bulletsHit > 0);
         Assert.NotEmpty(StageView.Instance.GetEffectsByType<Explosion>());
+        BulletController rocket = Player.secondaryWeaponItem.objectReference.GetComponent<BulletController>();
+        rocket.overheatIncreaseValue = 5;
+        OverheatBar.Instance.UpdateOverheatValue(100);
+        Do("hold LeftShift", "wait 0.5", "release LeftShift");
+        Assert.Equal(10, Player.secondaryWeaponItem.amount);
+        rocket.overheatIncreaseValue = 0;
         Do("hold LeftShift", "wait 0.5", "release LeftShift");
         Assert.Contains("Text Secondary Amount: 9", Screen);
         Assert.Equal(9, Player.secondaryWeaponItem.amount);
