@@ -47,8 +47,8 @@ public static class SpaceShipTrackingUtilities
 
     private static Vector2 GetDistanceForLeftEdge(Transform shipTrans, Transform trans, RectTransform stageTrans)
     {
-        Vector2 vector = trans.position - new Vector3(Utilities.GetLeftEdgePosition(stageTrans, false), shipTrans.position.y) +
-                            (new Vector3(Utilities.GetRightEdgePosition(stageTrans, false), shipTrans.position.y) - shipTrans.position);
+        Vector2 vector = new Vector3(Utilities.GetLeftEdgePosition(stageTrans, false), shipTrans.position.y) - trans.position +
+                            (shipTrans.position - new Vector3(Utilities.GetRightEdgePosition(stageTrans, false), shipTrans.position.y));
 
         return vector;
     }
@@ -63,8 +63,8 @@ public static class SpaceShipTrackingUtilities
 
     private static Vector2 GetDistanceForBottomEdge(Transform shipTrans, Transform trans, RectTransform stageTrans)
     {
-        Vector2 vector = trans.position - new Vector3(shipTrans.position.x, Utilities.GetBottomEdgePosition(stageTrans, false)) +
-                            (new Vector3(shipTrans.position.x, Utilities.GetTopEdgePosition(stageTrans, false)) - shipTrans.position);
+        Vector2 vector = new Vector3(shipTrans.position.x, Utilities.GetBottomEdgePosition(stageTrans, false)) - trans.position +
+                            (shipTrans.position - new Vector3(shipTrans.position.x, Utilities.GetTopEdgePosition(stageTrans, false)));
 
         return vector;
     }

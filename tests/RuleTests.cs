@@ -175,6 +175,20 @@ public class RuleTests : Play
     }
 
     [Fact]
+    public void BorderlessTrackingTakesTheShortestWayFromTheOpponentToTheShip()
+    {
+        Start();
+        RectTransform stage = StageView.Instance.GetTrans();
+        Transform ship = new GameObject("Tracked Ship").transform, opponent = new GameObject("Tracker").transform;
+        ship.position = new Vector3(stage.GetRightEdgePosition() - 50, 0);
+        opponent.position = new Vector3(stage.GetLeftEdgePosition() + 50, 10);
+        Assert.Equal(new Vector2(-100, -10), SpaceShipTrackingUtilities.GetDistanceVector(ship, opponent));
+        ship.position = new Vector3(0, stage.GetTopEdgePosition() - 50);
+        opponent.position = new Vector3(10, stage.GetBottomEdgePosition() + 50);
+        Assert.Equal(new Vector2(-10, -100), SpaceShipTrackingUtilities.GetDistanceVector(ship, opponent));
+    }
+
+    [Fact]
     public void DropsAreCappedPerWaveWithAmountsByLevel()
     {
         Start();
