@@ -242,8 +242,8 @@ public static class Utilities
 
     #region Screen resolution methods
     /// <summary>
-    /// Shrinks the camera viewport to the chosen width relative to the largest resolution, and
-    /// centres it. 1280 against 1920 gives a width of about 0.667 with an x offset of about 0.167.
+    /// Shrinks the camera viewport to the chosen width and height relative to the largest resolution,
+    /// and centres it. 1280 against 1920 gives a width of about 0.667 with an x offset of about 0.167.
     /// </summary>
     public static void ChangeResolution(Resolution resolution)
     {
@@ -252,7 +252,7 @@ public static class Utilities
         Camera mainCamera = Camera.main;
         Resolution maxResolution = Screen.resolutions[Screen.resolutions.Length - 1]; // Screen.resolutions are ascending order
         float rectWidth = (float) resolution.width / (float) maxResolution.width;
-        float rectHeight = (float) resolution.width / (float) maxResolution.width;
+        float rectHeight = (float) resolution.height / (float) maxResolution.height;
 
         mainCamera.rect = new Rect((1f - rectWidth) / 2f, (1f - rectHeight) / 2f, rectWidth, rectHeight);
     }

@@ -84,6 +84,8 @@ public class MainMenuTests : Play
             "click RESOLUTION", "click 1280:720", "click KEYBOARD CONTROLS");
         Assert.Contains("Text Quality Value: Medium", Screen);
         Assert.Contains("Text Resolution Value: 1280:720", Screen);
+        Utilities.ChangeResolution(new Resolution { width = 1280, height = 960 });
+        Assert.Equal(960 / 1080f, Camera.main.rect.height, 4);
         Assert.Contains("Text Control: SPACE: PRIMARY WEAPON", Screen);
         Assert.Equal(2, QualitySettings.GetQualityLevel());
         Do("click BACK", "click CONTROLLER CONTROLS");
