@@ -122,7 +122,9 @@ public class ItemPlaceController : MonoBehaviour, IDragHandler, IEndDragHandler,
         }
         else
         {
+            // A refused icon snaps back to the centre of its place, not where it was dropped.
             icon.transform.SetParent(iconPlace);
+            icon.transform.localPosition = Vector2.zero;
         }
     }
 

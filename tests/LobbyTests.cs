@@ -86,6 +86,8 @@ public class LobbyTests : Play
         Give("Rocket", "Cooler");
         Do("drag INVENTORY ITEM 1 -> PRIMARY WEAPON SLOT", "drag INVENTORY ITEM 2 -> PERK SLOT 3");
         Assert.Equal(2, Player.inventory.Count);
+        Assert.All(LobbyController.Instance.GetComponentsInChildren<Image>(false).Where(image => image.name == "Icon"),
+            icon => Assert.Equal(icon.transform.parent.position, icon.transform.position));
         Do("click PERK SLOT 3");
         Assert.Contains("Text Info Message: This field will be unlocked at 3 level.", Screen);
         Do("click OK", "drag INVENTORY ITEM 1 -> SECONDARY WEAPON SLOT");
