@@ -219,9 +219,9 @@ public class ItemPlaceController : MonoBehaviour, IDragHandler, IEndDragHandler,
 
     private bool IsLastPrimaryWeapon()
     {
-        // Refuses the sale when the primary weapon slot is empty and the inventory holds exactly
-        // one primary weapon.
-        return SpaceShipSlotsController.Instance.GetPrimaryWeaponSlot().GetItem() == null && DevTestController.Instance.playerData.inventory.Count(i => i.type == ItemType.PRIMARY_WEAPON) == 1;
+        // Refuses the sale of a primary weapon when the primary weapon slot is empty and the
+        // inventory holds exactly one primary weapon.
+        return item.type == ItemType.PRIMARY_WEAPON && SpaceShipSlotsController.Instance.GetPrimaryWeaponSlot().GetItem() == null && DevTestController.Instance.playerData.inventory.Count(i => i.type == ItemType.PRIMARY_WEAPON) == 1;
     }
 
     private void SellItem()
