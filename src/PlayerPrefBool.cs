@@ -12,8 +12,8 @@ public class PlayerPrefBool
     {
         playerPrefName = name;
         playerPrefValue = Get();
-        // A stored false reads the same as a missing key, so the default replaces it.
-        if (!playerPrefValue)
+        // Only a missing key takes the default; a stored false is kept.
+        if (!PlayerPrefs.HasKey(playerPrefName))
         {
             playerPrefValue = value;
         }
