@@ -118,9 +118,9 @@ public class OpponentMovementSettings
 
     public void SetMoveCircleCentreValue(RectTransform trans)
     {
-        float deltaX = moveCircleRadius * Mathf.Sin(moveCircleAngle);
+        float deltaX = moveCircleRadius * (moveCircleClockwise ? Mathf.Sin(moveCircleAngle) : -Mathf.Sin(moveCircleAngle));
         // Sin(π/2 − angle) equals cos(angle). The centre is placed so that the current position
-        // equals centre + (r·sin, r·cos).
+        // equals centre + (±r·sin, r·cos), x mirrored as in GetMoveCircleDelta.
         float deltaY = moveCircleRadius * Mathf.Sin(Mathf.PI / 2 - moveCircleAngle);
 
         moveCircleCentre = (Vector2)(trans.position - new Vector3(deltaX, deltaY, 0f));
