@@ -72,10 +72,11 @@ public class PythonScript : MonoBehaviour
          System.StringSplitOptions.RemoveEmptyEntries).ToList();
 
         // The loop also reaches the lines it inserts, so imports inside imported files are
-        // expanded too.
+        // expanded too. Each file is expanded once, so files that import each other end.
+        HashSet<string> importedPaths = new HashSet<string>();
         for (int i = 0; i < result.Count; i++)
         {
-            if (IsUnityImportInstruction(result[i]))
+            if (IsUnityImportInstruction(result[i]) && importedPaths.Add(GetUnityImportFilePath(result[i])))
             {
                 // Imported lines go right after the import line, in file order.
                 result.InsertRange(i + 1, 
@@ -146,7 +147,7 @@ public class PythonScript : MonoBehaviour
     private string GetTypeName(string line) 
     {
         return line.Substring(7, line.Length - 7)
-        .Replace(";", " ");
+        .Replace(";", "");
     }
 
     private Assembly GetAssembly(string typeName) 
@@ -202,14 +203,14 @@ public class PythonScript : MonoBehaviour
         {
             System.IO.File.WriteAllText(
                 Path.Combine(path, $"{base.name}.py")
-                    .Replace("/", "\\"),
+                    .Replace('/', Path.DirectorySeparatorChar),
                     lines);
         }
         else 
         {
             System.IO.File.WriteAllText(
                 Path.Combine(path, $"{base.name}_enc.py")
-                    .Replace("/", "\\"),
+                    .Replace('/', Path.DirectorySeparatorChar),
                     DataEncryption.EncryptString(lines));
         }
     }
