@@ -374,23 +374,23 @@ public class DevTestController : Singleton<DevTestController>
         }
     }
 
-    private CreditsShowerAttribute csa;
+    private CreditsShowerAttribute creditsShowerAttribute;
     private void ShowCreditsShowerOption()
     {
         // Created once, so the typed amount survives between OnGUI calls.
-        if (csa == null)
+        if (creditsShowerAttribute == null)
         {
-            csa = new CreditsShowerAttribute();
+            creditsShowerAttribute = new CreditsShowerAttribute();
         }
 
         GUILayout.BeginHorizontal();
-        string amountString = GUILayout.TextField(csa.amount.ToString(), GUILayout.Width(80f));       
+        string amountString = GUILayout.TextField(creditsShowerAttribute.amount.ToString(), GUILayout.Width(80f));       
         // A failed parse sets the amount to 0, so an empty or non-numeric field resets it.
-        int.TryParse(amountString, out csa.amount);
+        int.TryParse(amountString, out creditsShowerAttribute.amount);
         
         if (GUILayout.Button("ACTIVATE CREDITS SHOWER"))
         {
-            csa.AddCredits();
+            creditsShowerAttribute.AddCredits();
         }
 
         GUILayout.EndHorizontal();

@@ -33,7 +33,7 @@ public class LevelBar : MonoBehaviour
     {
         // Coroutines stop on disable, so the text is reset and the poller restarted on every
         // enable.
-        ResetLeveUpText();
+        ResetLevelUpText();
         StartCoroutine(UpdateBarCoroutine());
     }
 
@@ -128,7 +128,7 @@ public class LevelBar : MonoBehaviour
         trans.localScale += new Vector3(scaleStep, scaleStep, 0.0f);
     }
 
-    private void ResetLeveUpText()
+    private void ResetLevelUpText()
     {
         levelUpText.rectTransform.localScale = initialScale;
         levelUpText.gameObject.SetActive(false);

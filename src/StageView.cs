@@ -257,7 +257,7 @@ public class StageView : Singleton<StageView>
 
     private bool CanBeCleared(Component objTrans)
     {
-        var copmponentsTypesThatCannotBeCleared = new[]
+        var componentsTypesThatCannotBeCleared = new[]
         {
             typeof(SpaceShipController),
             typeof(Effect),
@@ -265,7 +265,7 @@ public class StageView : Singleton<StageView>
             typeof(DroppedItemController)
         };
         // A child is kept if it carries any one of the listed components.
-        return copmponentsTypesThatCannotBeCleared.All(type => objTrans.GetComponent(type) == null);
+        return componentsTypesThatCannotBeCleared.All(type => objTrans.GetComponent(type) == null);
     }
 
     public void Clear<T>() where T : Object

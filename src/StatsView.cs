@@ -76,11 +76,11 @@ public class StatsView : Singleton<StatsView>
     {
         foreach (var stat in stats)
         {
-            CreateStageInfoController(stat);
+            CreateStatsInfoController(stat);
         }
     }
 
-    private void CreateStageInfoController(StatsInfo info)
+    private void CreateStatsInfoController(StatsInfo info)
     {
         StatsInfoController controller = Instantiate(statsInfoController);
         controller.transform.SetParent(container);
