@@ -269,7 +269,7 @@ public class ItemPlaceController : MonoBehaviour, IDragHandler, IEndDragHandler,
         }
         else
         {
-            ChoicePopup.Instance.Show("Buy Item", "Are you sure you want to buy this item?", BuyItem, "Yes", new System.Action(ChoicePopup.Instance.Hide), "No");
+            ChoicePopup.Instance.Show("Buy Item", "Are you sure you want to buy this item?", BuyItem, "Yes", ChoicePopup.Instance.Hide, "No");
         }
     }
 

@@ -111,8 +111,8 @@ public class OpponentController : MonoBehaviour
         // Stats and position are read before Destroy, which only removes the object at the end of
         // the frame.
         UpdateStats();
-        Explosion.GenerateExplosion(explosionType, (Vector2)trans.localPosition, GetExplosionRadius());
-        Singleton<DropSystem>.Instance.TryToDropItem(Singleton<DevTestController>.Instance.GetNextStage().GetNextWave().dropChance, (Vector2)trans.localPosition);
+        Explosion.GenerateExplosion(explosionType, trans.localPosition, GetExplosionRadius());
+        Singleton<DropSystem>.Instance.TryToDropItem(Singleton<DevTestController>.Instance.GetNextStage().GetNextWave().dropChance, trans.localPosition);
         Destroy(gameObject);
     }
 

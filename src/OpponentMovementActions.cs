@@ -237,7 +237,7 @@ public static class OpponentMovementActions
         // back at or above it.
         if(!settings.moveSurpriseStartPosition.HasValue)
         {
-            settings.moveSurpriseStartPosition = (Vector2)trans.position;
+            settings.moveSurpriseStartPosition = trans.position;
         }
 
         trans.position += new Vector3(0f, settings.moveBottom ? -speed : speed, 0f);

@@ -123,7 +123,7 @@ public class OpponentMovementSettings
         // equals centre + (±r·sin, r·cos), x mirrored as in GetMoveCircleDelta.
         float deltaY = moveCircleRadius * Mathf.Sin(Mathf.PI / 2 - moveCircleAngle);
 
-        moveCircleCentre = (Vector2)(trans.position - new Vector3(deltaX, deltaY, 0f));
+        moveCircleCentre = trans.position - new Vector3(deltaX, deltaY, 0f);
     }
 
     public Vector2 GetMoveCircleDelta()

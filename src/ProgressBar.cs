@@ -47,7 +47,7 @@ public class ProgressBar : MonoBehaviour
     /// </summary>
     public void UpdateValue(int percentValue)
     {
-        bar.fillAmount += (float) percentValue / (float) 100;
+        bar.fillAmount += (float) percentValue / 100;
         UpdateLabel(percentValue);
         currentValue += percentValue;
     }

@@ -23,7 +23,7 @@ public class PulseBulletController : RocketController {
 		while (true) {
 			// Sixteen fade steps spread over the travel time moveDistance / speed.
 			yield return new WaitForSeconds(moveDistance / speed / 16);
-			pulseBulletImage.color -= (Color)new Color32(0, 0, 0, 16);
+			pulseBulletImage.color -= new Color32(0, 0, 0, 16);
 			// Damage follows opacity: start 10 at alpha 0.5 gives 5.
 			hitValue = (int)(pulseBulletImage.color.a * startHitValue);
 		}

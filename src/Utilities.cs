@@ -251,8 +251,8 @@ public static class Utilities
 
         Camera mainCamera = Camera.main;
         Resolution maxResolution = Screen.resolutions[Screen.resolutions.Length - 1]; // Screen.resolutions are ascending order
-        float rectWidth = (float) resolution.width / (float) maxResolution.width;
-        float rectHeight = (float) resolution.height / (float) maxResolution.height;
+        float rectWidth = (float) resolution.width / maxResolution.width;
+        float rectHeight = (float) resolution.height / maxResolution.height;
 
         mainCamera.rect = new Rect((1f - rectWidth) / 2f, (1f - rectHeight) / 2f, rectWidth, rectHeight);
     }
