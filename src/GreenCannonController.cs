@@ -31,7 +31,6 @@ public class GreenCannonController : OpponentController
 
     private void Recoil(bool moveBackward)
     {
-        var transToMove = trans;
-        transToMove.localPosition -= new Vector3(0, moveBackward ? -1 : 1, 0);
+        trans.localPosition -= new Vector3(0, moveBackward ? -1 : 1, 0);
     }
 }

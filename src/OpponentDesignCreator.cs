@@ -34,9 +34,7 @@ public static class OpponentDesignCreator
 		case OpponentDesignType.STATIC_GRID:
 			return GetOpponents(design);
 		case OpponentDesignType.SINGLE:
-			var tmp = new List<OpponentCreationInfo>();
-			tmp.Add(CreateOpponent(design, 0));
-			return tmp;
+			return new List<OpponentCreationInfo> { CreateOpponent(design, 0) };
 		case OpponentDesignType.CIRCLE:
 			return GetOpponentsCircle(design);
 		default:

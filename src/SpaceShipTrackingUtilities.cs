@@ -14,9 +14,7 @@ public static class SpaceShipTrackingUtilities
         RectTransform stageTrans = Singleton<StageView>.Instance.GetTrans();
 
         List<Vector2> distanceVectors = GetListOfDistanceVectors(shipTrans, trans, stageTrans);
-        Vector2 distanceVector = GetTheLowestDistance(distanceVectors);
-
-        return distanceVector;
+        return GetTheLowestDistance(distanceVectors);
     }
 
     private static List<Vector2> GetListOfDistanceVectors(Transform shipTrans, Transform trans, RectTransform stageTrans)
@@ -39,34 +37,26 @@ public static class SpaceShipTrackingUtilities
     {
         // Opponent to right edge, plus left edge to ship. For example, with edges at 0 and 1000,
         // an opponent at x 900 and a ship at x 100 give 200 instead of the direct −800.
-        Vector2 vector = new Vector3(Utilities.GetRightEdgePosition(stageTrans, false), shipTrans.position.y) - trans.position +
+        return new Vector3(Utilities.GetRightEdgePosition(stageTrans, false), shipTrans.position.y) - trans.position +
                             (shipTrans.position - new Vector3(Utilities.GetLeftEdgePosition(stageTrans, false), shipTrans.position.y));
-
-        return vector;
     }
 
     private static Vector2 GetDistanceForLeftEdge(Transform shipTrans, Transform trans, RectTransform stageTrans)
     {
-        Vector2 vector = new Vector3(Utilities.GetLeftEdgePosition(stageTrans, false), shipTrans.position.y) - trans.position +
+        return new Vector3(Utilities.GetLeftEdgePosition(stageTrans, false), shipTrans.position.y) - trans.position +
                             (shipTrans.position - new Vector3(Utilities.GetRightEdgePosition(stageTrans, false), shipTrans.position.y));
-
-        return vector;
     }
 
     private static Vector2 GetDistanceForTopEdge(Transform shipTrans, Transform trans, RectTransform stageTrans)
     {
-        Vector2 vector = new Vector3(shipTrans.position.x, Utilities.GetTopEdgePosition(stageTrans, false)) - trans.position +
+        return new Vector3(shipTrans.position.x, Utilities.GetTopEdgePosition(stageTrans, false)) - trans.position +
                             (shipTrans.position - new Vector3(shipTrans.position.x, Utilities.GetBottomEdgePosition(stageTrans, false)));
-
-        return vector;
     }
 
     private static Vector2 GetDistanceForBottomEdge(Transform shipTrans, Transform trans, RectTransform stageTrans)
     {
-        Vector2 vector = new Vector3(shipTrans.position.x, Utilities.GetBottomEdgePosition(stageTrans, false)) - trans.position +
+        return new Vector3(shipTrans.position.x, Utilities.GetBottomEdgePosition(stageTrans, false)) - trans.position +
                             (shipTrans.position - new Vector3(shipTrans.position.x, Utilities.GetTopEdgePosition(stageTrans, false)));
-
-        return vector;
     }
 
     private static Vector2 GetTheLowestDistance(List<Vector2> vectors)
